@@ -1,0 +1,9 @@
+namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels
+{
+    public class WizardPageInstanceData
+    {
+        public WizardPageViewModelBase Instance { get; set; }
+
+        public WizardPageInfo Info { get; set; }
+    }
+}

@@ -1,0 +1,38 @@
+using System.Windows;
+using System.Windows.Controls;
+using InkDensityAdjustmentTool.PresentationLayer.ViewModels;
+using InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm;
+
+namespace InkDensityAdjustmentTool.PresentationLayer.Views.DTFilm
+{
+    /// <summary>
+    /// DecideWhiteTopPage.xaml の相互作用ロジック
+    /// </summary>
+    public partial class DecideWhiteTopPage : UserControl
+    {
+        public DecideWhiteTopPage()
+        {
+            InitializeComponent();
+
+            DecideWhiteTopPageViewModel dataContext = (DecideWhiteTopPageViewModel)DataContext;
+            Loaded += (s, e) =>
+            {
+                dataContext.MessageBoxRequest += MessageBoxShow;
+            };
+            Unloaded += (s, e) =>
+            {
+                dataContext.MessageBoxRequest -= MessageBoxShow;
+            };
+        }
+
+        /// <summary>
+        /// ビューモデルからの MessageBox 表示要求を処理します。
+        /// </summary>
+        /// <param name="sender">イベント送信者。</param>
+        /// <param name="e">引数。</param>
+        private void MessageBoxShow(object sender, MessageBoxEventArgs e)
+        {
+            MessageBoxEventArgsHandler.Show(e, Window.GetWindow(this));
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Text;// Encoding.Default  を使いたいので追加
+using System.Text.RegularExpressions;
+
+namespace IDFChartToolChecker {
+	public class IDFChartToolChecker {
+		public string pattern="^image_path\\s*=\\s*(.+)$";
+		public string exeDir=AppDomain.CurrentDomain.BaseDirectory;// exeディレクトリ 実行ディレクトリではなくexeディレクトリ
+		public string inifile="MakeIDFPrn.ini";
+		public string v1xInifile="MakeMDFPrn.ini";
+
+		public string getValueFromIniFile(string iniDir,string pattern) {
+			string inif=Path.Combine(iniDir,inifile);
+			if(!File.Exists(inif)) {
+				inif=Path.Combine(iniDir,v1xInifile);
+			}
+			if(File.Exists(inif)) {
+				using(StreamReader sr=new StreamReader(inif,Encoding.Default)) {
+					string line="";
+					while((line=sr.ReadLine())!=null) {
+						Match m=Regex.Match(line,pattern,RegexOptions.IgnoreCase);
+						if(m.Success) {
+							return m.Groups[1].Value;
+						}
+					}
+				}
+			}
+			return null;
+		}
+
+		public string getMakeIDFPrnIniDir(string exeDir) {
+			string v="MakeIDFPrn.ini";
+			if(exeDir!=null) {
+				string[] sbs_folders=Directory.GetDirectories(exeDir);
+				foreach(string sbs_folder in sbs_folders) {
+					string sbs_path=Path.Combine(sbs_folder,v);
+					if(File.Exists(sbs_path)) {
+						return sbs_folder;
+					}
+				}
+			}
+			return null;
+		}
+		public static void Main() {
+			IDFChartToolChecker X=new IDFChartToolChecker();
+
+			string iniDir=X.getMakeIDFPrnIniDir(X.exeDir);// exeに近いIniを探す
+			if(iniDir==null) {Environment.Exit(1);}// 高速化
+			string imagePath=X.getValueFromIniFile(iniDir,X.pattern);
+			if(imagePath==null) {Environment.Exit(1);}
+			string path=Path.Combine(iniDir,imagePath);
+			System.Boolean pf=Directory.Exists(path);
+			if(pf) {Environment.Exit(0);}// 高速化
+			if(!pf) {Environment.Exit(1);}// 高速化
+		}
+	}
+}
