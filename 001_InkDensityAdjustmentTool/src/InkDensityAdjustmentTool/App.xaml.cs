@@ -144,7 +144,7 @@ namespace InkDensityAdjustmentTool
             unityContainer.RegisterType<ISettingFileServiceAgent, SettingFileServiceAgent>(TypeLifetime.ContainerControlled);
 
             unityContainer.RegisterType<IPrintJob, DTFilmJob>(TypeLifetime.Transient);
-            unityContainer.RegisterType<IPrintJob, LFPJob>(TypeLifetime.Transient);
+            unityContainer.RegisterType<LFPJob>(TypeLifetime.Transient);
 
             // Register VewModels and data
             var types = AllClasses.FromLoadedAssemblies(false, false, false, true);

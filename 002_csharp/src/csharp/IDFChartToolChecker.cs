@@ -35,7 +35,7 @@ namespace IDFChartToolChecker {
 				string[] sbs_folders=Directory.GetDirectories(exeDir);
 				foreach(string sbs_folder in sbs_folders) {
 					string sbs_path=Path.Combine(sbs_folder,v);
-					if(File.Exists(sbs_path)) {
+					if(File.Exists(sbs_path)||File.Exists(Path.Combine(sbs_folder,v1xInifile))) {
 						return sbs_folder;
 					}
 				}

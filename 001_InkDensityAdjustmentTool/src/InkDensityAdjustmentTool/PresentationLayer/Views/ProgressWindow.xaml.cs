@@ -1,6 +1,3 @@
-using InkDensityAdjustmentTool.Model;
-using InkDensityAdjustmentTool.PresentationLayer.Views.Channel;
-using InkDensityAdjustmentTool.PresentationLayer.Views.Chart;
 using InkDensityAdjustmentTool.PresentationLayer.ViewModels;
 using Prism.Commands;
 using System;

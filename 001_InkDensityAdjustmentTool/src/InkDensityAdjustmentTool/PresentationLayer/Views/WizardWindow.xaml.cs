@@ -1,6 +1,3 @@
-using InkDensityAdjustmentTool.Model;
-using InkDensityAdjustmentTool.PresentationLayer.Views.Channel;
-using InkDensityAdjustmentTool.PresentationLayer.Views.Chart;
 using InkDensityAdjustmentTool.PresentationLayer.ViewModels;
 using Prism.Commands;
 using System.Windows;
@@ -21,6 +18,8 @@ namespace InkDensityAdjustmentTool.PresentationLayer.Views
 
             WizardWindowViewModel dataContext = (WizardWindowViewModel)DataContext;
             dataContext.CloseCommand = new DelegateCommand(Close);
+            Loaded += (s, e) => dataContext.LoadedCommand.Execute(null);
+            Closing += (s, e) => dataContext.ClosingCommand.Execute(null);
         }
     }
 }

@@ -9,7 +9,6 @@ using InkDensityAdjustmentTool.Properties;
 
 namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
 {
-    using MessageBoxEventArgs = FixedFormMessageBoxEventArgsFactory.MessageBoxEventArgs;
 
     /// <summary>
     /// 測定チャート選択ダイアログのビューモデル。

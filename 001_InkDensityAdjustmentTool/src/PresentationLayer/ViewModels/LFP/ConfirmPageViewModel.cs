@@ -3,7 +3,6 @@ using Prism.Commands;
 
 namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.LFP
 {
-    using MessageBoxEventArgs = FixedFormMessageBoxEventArgsFactory.MessageBoxEventArgs;
 
     public class ConfirmPageViewModel : WizardPageViewModelBase
     {

@@ -8,7 +8,6 @@ using InkDensityAdjustmentTool.Properties;
 
 namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.LFP
 {
-    using MessageBoxEventArgs = FixedFormMessageBoxEventArgsFactory.MessageBoxEventArgs;
 
     /// <summary>
     /// LFPウィザードのページのビューモデル

@@ -1,4 +1,4 @@
-using InkDensityAdjustmentTool.BusinessLayer.LFPJob;
+using InkDensityAdjustmentTool.BusinessLayer;
 using Prism.Commands;
 using Prism.Mvvm;
 using System;

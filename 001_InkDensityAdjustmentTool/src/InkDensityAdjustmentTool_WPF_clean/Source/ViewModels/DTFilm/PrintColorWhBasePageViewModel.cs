@@ -1,7 +1,5 @@
 using InkDensityAdjustmentTool.BusinessLayer;
 using InkDensityAdjustmentTool.DataLayer;
-using InkDensityAdjustmentTool.ViewModels;
-using InkDensityAdjustmentTool.Views;
 using Prism.Commands;
 using System;
 using System.Linq;
