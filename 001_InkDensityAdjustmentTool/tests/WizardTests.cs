@@ -1,0 +1,162 @@
+using System;
+using System.IO;
+using System.Linq;
+using InkDensityAdjustmentTool.BusinessLayer;
+using InkDensityAdjustmentTool.CrosscuttingConcerns;
+using InkDensityAdjustmentTool.DataLayer;
+using InkDensityAdjustmentTool.PresentationLayer.ViewModels;
+using InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm;
+using Unity;
+using Xunit;
+
+namespace InkDensityAdjustmentTool.Tests
+{
+    /// <summary>The DT Film wizard below its views: the container as App.RegisterTypes fills it, the pages and their rules.</summary>
+    public class WizardTests
+    {
+        private static IUnityContainer CreateContainer(params string[] args)
+        {
+            var container = new UnityContainer();
+            container.RegisterInstance<ICommandLineParameters>(Parameters.Of(new[] { "/M", "101001", "/QUE", "Queue" }.Concat(args).ToArray()));
+            container.RegisterType<ICUIToolServiceAgent, CUIToolServiceAgent>(TypeLifetime.Transient);
+            container.RegisterType<ISendToPrinterServiceAgent, SendToPrinterServiceAgent>(TypeLifetime.ContainerControlled);
+            container.RegisterType<ISettingFileServiceAgent, SettingFileServiceAgent>(TypeLifetime.ContainerControlled);
+            container.RegisterType<IPrintJob, DTFilmJob>(TypeLifetime.Transient);
+            foreach (var type in new[]
+            {
+                typeof(WizardWindowViewModel), typeof(ProgressWindowViewModel), typeof(PrintWhiteTopPageViewModel),
+                typeof(DecideWhiteTopPageViewModel), typeof(PrintColorWhBasePageViewModel), typeof(DecideColorWhBasePageViewModel),
+                typeof(ConfirmPageViewModel), typeof(DTFilmWizardData),
+            })
+            {
+                container.RegisterType(type, TypeLifetime.ContainerControlled);
+            }
+
+            return container;
+        }
+
+        [Fact]
+        public void TwoLayerWizardCarriesTheDecidedValuesToTheConfirmPage()
+        {
+            var container = CreateContainer("/CurrentIDF", "120", "/CurrentSurfaceWh", "70", "/CurrentBaseWh", "60");
+            var wizard = container.Resolve<WizardWindowViewModel>();
+            container.Resolve<DTFilmWizardData>().Configuration = DTFilmWizardConfiguration.TwoLayerFull;
+            wizard.InitializeWizard(new[]
+            {
+                typeof(PrintWhiteTopPageViewModel), typeof(DecideWhiteTopPageViewModel), typeof(PrintColorWhBasePageViewModel),
+                typeof(DecideColorWhBasePageViewModel), typeof(ConfirmPageViewModel),
+            }.Select(type => new WizardPageInfo(type)));
+            WizardViewModelBase.ResultCode? exit = null;
+            wizard.ExitEvent += result => exit = result;
+
+            wizard.Start();
+            Assert.IsType<PrintWhiteTopPageViewModel>(wizard.CurrentPageViewModel);
+            wizard.GoToNextPage();
+            var decideWhiteTop = Assert.IsType<DecideWhiteTopPageViewModel>(wizard.CurrentPageViewModel);
+            Assert.Equal(70, decideWhiteTop.DecidedWhiteTop);
+            decideWhiteTop.DecidedWhiteTop = 40;
+
+            wizard.GoToNextPage();
+            var printColor = Assert.IsType<PrintColorWhBasePageViewModel>(wizard.CurrentPageViewModel);
+            Assert.Equal(40, printColor.MaxBaseWh);
+            Assert.Equal(":(0-40(%))", printColor.BaseWhRangeCaption);
+            wizard.GoToNextPage();
+            var decideColor = Assert.IsType<DecideColorWhBasePageViewModel>(wizard.CurrentPageViewModel);
+            Assert.Equal(40, decideColor.DecidedBaseWh);
+            decideColor.DecidedColor = 150;
+
+            wizard.GoToNextPage();
+            var confirm = Assert.IsType<ConfirmPageViewModel>(wizard.CurrentPageViewModel);
+            Assert.Equal(new[] { 40, 150, 40 }, new[] { confirm.DecidedWhiteTop, confirm.DecidedColor, confirm.DecidedBaseWh });
+            wizard.GoToNextPage();
+            Assert.Equal(WizardViewModelBase.ResultCode.Finished, exit);
+
+            wizard.Start();
+            wizard.GoToPrevPage();
+            Assert.Equal(WizardViewModelBase.ResultCode.Canceled, exit);
+        }
+
+        [Fact]
+        public void WriteBackPrintsOnlyTheDecidedValues()
+        {
+            var console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                WriteBackServiceAgent.WriteBack(new WriteBackContent { DecidedSurfaceWh = 40 });
+                WriteBackServiceAgent.WriteBack(new WriteBackContent { DecidedIdf = 150, DecidedBaseWh = 30 });
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.Equal(
+                new[] { "{\"DecidedSurfaceWh\":40}", "{\"DecidedIdf\":150,\"DecidedBaseWh\":30}" },
+                output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
+        }
+
+        [Fact]
+        public void MediaWidthBoundsThePatchCountOfBothPrintPages()
+        {
+            var container = CreateContainer("/CurrentIDF", "120", "/CurrentSurfaceWh", "70", "/CurrentBaseWh", "60");
+            var whiteTop = container.Resolve<PrintWhiteTopPageViewModel>();
+            Assert.Equal(new[] { 11, 11 }, new[] { whiteTop.Patches, whiteTop.MaxPatchCount });
+
+            whiteTop.MediaWidth = 10;
+            Assert.Equal(new[] { 7, 7 }, new[] { whiteTop.Patches, whiteTop.MaxPatchCount });
+            Assert.Equal(":(3-7)", whiteTop.PatchesRangeCaption);
+
+            var color = container.Resolve<PrintColorWhBasePageViewModel>();
+            color.MediaWidth = 10;
+            Assert.Equal(new[] { 5, 5 }, new[] { color.HorizontalPatches, color.MaxHorizontalPatchCount });
+            Assert.Equal(":(3-5)", color.HorizontalPatchesRangeCaption);
+        }
+
+        [Fact]
+        public void MinAndMaxStayWithinTheirLimitsAndInOrder()
+        {
+            var container = CreateContainer("/CurrentSurfaceWh", "70");
+            var whiteTop = container.Resolve<PrintWhiteTopPageViewModel>();
+            whiteTop.MaxWhiteTop = 150;
+            Assert.Equal(100, whiteTop.MaxWhiteTop);
+            whiteTop.MinWhiteTop = 60;
+            whiteTop.MaxWhiteTop = 50;
+            Assert.Equal(60, whiteTop.MaxWhiteTop);
+            whiteTop.MinWhiteTop = 80;
+            Assert.Equal(new[] { 80, 80 }, new[] { whiteTop.MinWhiteTop, whiteTop.MaxWhiteTop });
+            whiteTop.MinWhiteTop = -5;
+            Assert.Equal(0, whiteTop.MinWhiteTop);
+
+            var color = container.Resolve<PrintColorWhBasePageViewModel>();
+            color.MaxColor = 500;
+            Assert.Equal(400, color.MaxColor);
+            color.MinBaseWh = 90;
+            color.MaxBaseWh = 20;
+            Assert.Equal(90, color.MaxBaseWh);
+        }
+
+        [Fact]
+        public void IntervalCaptionShowsOneStepOrTheTwoNearest()
+        {
+            var container = CreateContainer("/CurrentIDF", "120");
+            var whiteTop = container.Resolve<PrintWhiteTopPageViewModel>();
+            Assert.Equal("10:(%)", whiteTop.WhiteTopChartParameterIntervalRange);
+            whiteTop.Patches = 7;
+            Assert.Equal("16-17:(%)", whiteTop.WhiteTopChartParameterIntervalRange);
+
+            var color = container.Resolve<PrintColorWhBasePageViewModel>();
+            color.MaxColor = 80;
+            Assert.Equal("10:(%)", color.ColorChartParameterIntervalRange);
+            color.VerticalPatches = 4;
+            Assert.Equal("33-34:(%)", color.WhiteChartParameterIntervalRange);
+        }
+
+        [Fact]
+        public void DecideWhiteTopPageNeedsAWhiteTopOrAColorValue()
+        {
+            Assert.Throws<InvalidOperationException>(() => new DecideWhiteTopPageViewModel(new DTFilmWizardData(null, Parameters.Of("/CurrentBaseWh", "60"))));
+        }
+    }
+}
