@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using InkDensityAdjustmentTool.BusinessLayer;
 using InkDensityAdjustmentTool.CrosscuttingConcerns;
 using InkDensityAdjustmentTool.DataLayer;
@@ -8,6 +9,7 @@ using InkDensityAdjustmentTool.PresentationLayer.ViewModels;
 using InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm;
 using Unity;
 using Xunit;
+using LFP = InkDensityAdjustmentTool.PresentationLayer.ViewModels.LFP;
 
 namespace InkDensityAdjustmentTool.Tests
 {
@@ -74,6 +76,46 @@ namespace InkDensityAdjustmentTool.Tests
             wizard.Start();
             wizard.GoToPrevPage();
             Assert.Equal(WizardViewModelBase.ResultCode.Canceled, exit);
+        }
+
+        [Fact]
+        public void LfpTwoLayerWizardCarriesTheDecidedWhiteBaseToTheConfirmPage()
+        {
+            var container = new UnityContainer();
+            container.RegisterInstance<ICommandLineParameters>(Parameters.Of("/M", "101001", "/CurrentIDF", "120", "/CurrentSurfaceWh", "70", "/CurrentBaseWh", "60"));
+            container.RegisterType<ISettingFileServiceAgent, SettingFileServiceAgent>(TypeLifetime.ContainerControlled);
+
+            // LFPJob's constructor reads App.Current, a WPF type: the job's decided values are all the pages use.
+            container.RegisterInstance((LFPJob)FormatterServices.GetUninitializedObject(typeof(LFPJob)));
+            var pages = new[]
+            {
+                typeof(LFP.PrintWhiteTopPageViewModel), typeof(LFP.DecideWhiteBasePageViewModel), typeof(LFP.PrintColorWhBasePageViewModel),
+                typeof(LFP.DecideColorWhBasePageViewModel), typeof(LFP.ConfirmPageViewModel),
+            };
+            foreach (var type in pages.Concat(new[] { typeof(WizardWindowViewModel), typeof(ProgressWindowViewModel), typeof(LFP.LFPWizardData) }))
+            {
+                container.RegisterType(type, TypeLifetime.ContainerControlled);
+            }
+
+            var wizard = container.Resolve<WizardWindowViewModel>();
+            container.Resolve<LFP.LFPWizardData>().Configuration = LFP.LFPWizardConfiguration.TwoLayerFull;
+            wizard.InitializeWizard(pages.Select(type => new WizardPageInfo(type)));
+            wizard.Start();
+            wizard.GoToNextPage();
+            var decideWhiteBase = Assert.IsType<LFP.DecideWhiteBasePageViewModel>(wizard.CurrentPageViewModel);
+            Assert.Equal(60, decideWhiteBase.DecidedBaseWh);
+            decideWhiteBase.DecidedBaseWh = 45;
+
+            wizard.GoToNextPage();
+            Assert.Equal(45, Assert.IsType<LFP.PrintColorWhBasePageViewModel>(wizard.CurrentPageViewModel).DecidedBaseWh);
+            wizard.GoToNextPage();
+            var decideColor = Assert.IsType<LFP.DecideColorWhBasePageViewModel>(wizard.CurrentPageViewModel);
+            Assert.Equal(new[] { 120, 45 }, new[] { decideColor.DecidedColor, decideColor.DecidedBaseWh });
+            decideColor.DecidedColor = 150;
+
+            wizard.GoToNextPage();
+            var confirm = Assert.IsType<LFP.ConfirmPageViewModel>(wizard.CurrentPageViewModel);
+            Assert.Equal(new[] { 150, 45 }, new[] { confirm.DecidedColor, confirm.DecidedBaseWh });
         }
 
         [Fact]
