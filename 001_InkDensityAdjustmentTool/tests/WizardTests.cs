@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -74,6 +75,11 @@ namespace InkDensityAdjustmentTool.Tests
             Assert.Equal(WizardViewModelBase.ResultCode.Finished, exit);
 
             wizard.Start();
+            wizard.Start(typeof(DecideColorWhBasePageViewModel));
+            Assert.IsType<DecideColorWhBasePageViewModel>(wizard.CurrentPageViewModel);
+            Assert.Equal(WizardViewModelBase.ResultCode.Finished, exit);
+
+            wizard.Start();
             wizard.GoToPrevPage();
             Assert.Equal(WizardViewModelBase.ResultCode.Canceled, exit);
         }
@@ -145,12 +151,19 @@ namespace InkDensityAdjustmentTool.Tests
             var container = CreateContainer("/CurrentIDF", "120", "/CurrentSurfaceWh", "70", "/CurrentBaseWh", "60");
             var whiteTop = container.Resolve<PrintWhiteTopPageViewModel>();
             Assert.Equal(new[] { 11, 11 }, new[] { whiteTop.Patches, whiteTop.MaxPatchCount });
+            Assert.Equal(":(3-11)", whiteTop.PatchesRangeCaption);
+
+            whiteTop.MediaWidth = 13;
+            Assert.Equal(new[] { 10, 10 }, new[] { whiteTop.Patches, whiteTop.MaxPatchCount });
 
             whiteTop.MediaWidth = 10;
             Assert.Equal(new[] { 7, 7 }, new[] { whiteTop.Patches, whiteTop.MaxPatchCount });
             Assert.Equal(":(3-7)", whiteTop.PatchesRangeCaption);
 
             var color = container.Resolve<PrintColorWhBasePageViewModel>();
+            Assert.Equal(":(3-11)", color.HorizontalPatchesRangeCaption);
+            color.MediaWidth = 15;
+            Assert.Equal(new[] { 8, 8 }, new[] { color.HorizontalPatches, color.MaxHorizontalPatchCount });
             color.MediaWidth = 10;
             Assert.Equal(new[] { 5, 5 }, new[] { color.HorizontalPatches, color.MaxHorizontalPatchCount });
             Assert.Equal(":(3-5)", color.HorizontalPatchesRangeCaption);
@@ -166,17 +179,24 @@ namespace InkDensityAdjustmentTool.Tests
             whiteTop.MinWhiteTop = 60;
             whiteTop.MaxWhiteTop = 50;
             Assert.Equal(60, whiteTop.MaxWhiteTop);
+            var changed = new List<string>();
+            whiteTop.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
             whiteTop.MinWhiteTop = 80;
             Assert.Equal(new[] { 80, 80 }, new[] { whiteTop.MinWhiteTop, whiteTop.MaxWhiteTop });
             whiteTop.MinWhiteTop = -5;
             Assert.Equal(0, whiteTop.MinWhiteTop);
 
             var color = container.Resolve<PrintColorWhBasePageViewModel>();
+            color.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            color.MinColor = 300;
+            Assert.Equal(300, color.MaxColor);
             color.MaxColor = 500;
             Assert.Equal(400, color.MaxColor);
             color.MinBaseWh = 90;
             color.MaxBaseWh = 20;
             Assert.Equal(90, color.MaxBaseWh);
+            color.MinBaseWh = 95;
+            Assert.Equal(new[] { "MaxWhiteTop", "MaxColor", "MaxColor", "MaxBaseWh", "MaxBaseWh" }, changed.Where(name => name.StartsWith("Max")));
         }
 
         [Fact]

@@ -145,14 +145,16 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels
 
             if (resumePageType != null)
             {
-                while (this.CurrentPageNode != null)
+                var resumeNode = this.PageInstances.First;
+                while (resumeNode != null)
                 {
-                    if (this.CurrentPageNode.Value.Info?.PageType == resumePageType)
+                    if (resumeNode.Value.Info?.PageType == resumePageType)
                     {
-                        break;
+                        this.CurrentPageNode = resumeNode;
+                        return;
                     }
 
-                    this.GoToPrevPage();
+                    resumeNode = resumeNode.Next;
                 }
             }
 

@@ -62,7 +62,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
                     // MinColorよりMaxColorが小さくなる場合は連動
                     if (maxColor < minColor)
                     {
-                        SetProperty(ref maxColor, minColor);
+                        SetProperty(ref maxColor, minColor, nameof(MaxColor));
                     }
                     
                     // 依存プロパティを再計算
@@ -123,7 +123,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
                     // MinBaseWhよりMaxBaseWhが小さくなる場合は連動
                     if (maxBaseWh < minBaseWh)
                     {
-                        SetProperty(ref maxBaseWh, minBaseWh);
+                        SetProperty(ref maxBaseWh, minBaseWh, nameof(MaxBaseWh));
                     }
                     
                     // 依存プロパティを再計算
@@ -489,9 +489,9 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
             this.PatchInterval = setting.LoadPatchInterval();
             this.HorizontalPatches = setting.LoadDefaultHorizontalPatchesColorWhBase();
             this.VerticalPatches = setting.LoadDefaultVerticalPatches();
-            this.MediaWidth = setting.LoadDefaultMediaWidth();
             this.MaxHorizontalPatchCount = setting.LoadMaxHorizontalPatchesColorWhBase();
             this.MinHorizontalPatchCount = setting.LoadMinHorizontalPatchesColorWhBase();
+            this.MediaWidth = setting.LoadDefaultMediaWidth();
             this.MaxVerticalPatchCount = setting.LoadMaxVerticalPatches();
             this.MinVerticalPatchCount = setting.LoadMinVerticalPatches();
             this.MaxMediaWidth = setting.LoadMaxMediaWidth();
@@ -630,7 +630,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
             int maxHorizontalPatches = Math.Min(availablePixels / (ColorWhBasePatchWidthPixel + PatchInterval),setting.LoadMaxHorizontalPatchesColorWhBase());
             this.MaxHorizontalPatchCount = maxHorizontalPatches;
             // 現在設定している値が有効な値でなくなっていたら修正する
-            if (mediaWidthPixel.CompareTo(PatchStartMargin + (ColorWhBasePatchWidthPixel + PatchInterval) * HorizontalPatches - PatchInterval) == -1)
+            if (this.HorizontalPatches > this.MaxHorizontalPatchCount)
             {
                 this.HorizontalPatches = this.MaxHorizontalPatchCount;
             }

@@ -62,7 +62,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
                     // MinWhiteTopよりMaxWhiteTopが小さくなる場合は連動
                     if (maxWhiteTop < minWhiteTop)
                     {
-                        SetProperty(ref maxWhiteTop, minWhiteTop);
+                        SetProperty(ref maxWhiteTop, minWhiteTop, nameof(MaxWhiteTop));
                     }
                     
                     // 依存プロパティを再計算
@@ -318,9 +318,9 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
             this.PrintMargin = setting.LoadPrintMargin();
             this.PatchInterval = setting.LoadPatchInterval();
             this.Patches = setting.LoadDefaultHorizontalPatchesWhiteTop();
-            this.MediaWidth = setting.LoadDefaultMediaWidth();
             this.MaxPatchCount = setting.LoadMaxHorizontalPatchesWhiteTop();
             this.MinPatchCount = setting.LoadMinHorizontalPatchesWhiteTop();
+            this.MediaWidth = setting.LoadDefaultMediaWidth();
             this.MaxMediaWidth = setting.LoadMaxMediaWidth();
             this.MinMediaWidth = setting.LoadMinMediaWidth();
             this.MediaWidthRangeCaption = string.Format(":({0}-{1}( {2} ))",
@@ -422,7 +422,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
             int maxPatches = Math.Min(availablePixels / (WhiteTopPatchWidthPixel + PatchInterval), setting.LoadMaxHorizontalPatchesWhiteTop());
             this.MaxPatchCount = maxPatches;
             // 現在設定している値が有効な値でなくなっていたら修正する
-            if (mediaWidthPixel.CompareTo(PrintMargin + (WhiteTopPatchWidthPixel + PatchInterval) * Patches - PatchInterval) == -1)
+            if (this.Patches > this.MaxPatchCount)
             {
                 this.Patches = this.MaxPatchCount;
             }
