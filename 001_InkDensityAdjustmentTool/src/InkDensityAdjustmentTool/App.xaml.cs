@@ -254,7 +254,7 @@ namespace InkDensityAdjustmentTool
             }
             else
             {
-                Environment.ExitCode = -1;
+                Environment.ExitCode = Constants.CommandLineFormatError;
                 Shutdown();
 
                 return new Window();
@@ -304,7 +304,7 @@ namespace InkDensityAdjustmentTool
             }
             else
             {
-                Environment.ExitCode = -1;
+                Environment.ExitCode = Constants.CommandLineFormatError;
                 Shutdown();
 
                 return new Window();

@@ -524,7 +524,7 @@ namespace InkDensityAdjustmentTool.BusinessLayer
             }
             catch (Exception)
             {
-                return 9;
+                return Constants.OutputFolderCreateFailureError;
             }
         }
     }

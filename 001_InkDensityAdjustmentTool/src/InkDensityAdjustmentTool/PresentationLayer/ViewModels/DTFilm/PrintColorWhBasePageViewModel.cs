@@ -1,4 +1,5 @@
 using InkDensityAdjustmentTool.BusinessLayer;
+using InkDensityAdjustmentTool.CrosscuttingConcerns;
 using InkDensityAdjustmentTool.DataLayer;
 using Prism.Commands;
 using System;
@@ -624,7 +625,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
             
             //  現在のメディア幅から横パッチ数の最大値を算出
             int mediaWidthPixel = mediaWidth * Resolution;
-            int systemUsedPixel = (int)(1.08 * Resolution); // 製品システム上でフォーム用紙のサイズは大きく見積もる
+            int systemUsedPixel = (int)(ChartConstants.HandleMarginInch * Resolution); // 製品システム上でフォーム用紙のサイズは大きく見積もる
             //トンボの位置を計算に含む
             int availablePixels = mediaWidthPixel - systemUsedPixel-PatchStartMargin;
             int maxHorizontalPatches = Math.Min(availablePixels / (ColorWhBasePatchWidthPixel + PatchInterval),setting.LoadMaxHorizontalPatchesColorWhBase());
