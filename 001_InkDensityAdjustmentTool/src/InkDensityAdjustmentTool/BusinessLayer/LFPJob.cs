@@ -61,14 +61,14 @@ namespace InkDensityAdjustmentTool.BusinessLayer
         // ユーザ入力による動的パラメータの取得
         private ISettingFileServiceAgent Setting { get; set; }
         // CUIツール
-        private const string DTFilmCUIToolName = "MakeIDFPrn.exe";
+        private const string CUIToolName = "MakeIDFPrn.exe";
         private ICUIToolServiceAgent CUITool { get; set; }
         // プリント
         private ISendToPrinterServiceAgent Sender { get; set; }
 
         // cfgファイル判定パターン
-        private string pattern1 = "config_path\\s*=\\s*(.+)$";
-        private string pattern2 = "^[^/].+,[^,]+,[^,]+,[^,]*,[^,]+,[^,]+$";
+        private string patternConfigPath = "config_path\\s*=\\s*(.+)$";
+        private string patternPrintModeLine = "^[^/].+,[^,]+,[^,]+,[^,]*,[^,]+,[^,]+$";
         private string patternTitleSuffix = "title_suffix\\s*=\\s*(.+)$";
         private string patternCRSpeed = "cr_speed\\s*=\\s*(.+)$";
         // 印刷モード設定用
@@ -77,8 +77,8 @@ namespace InkDensityAdjustmentTool.BusinessLayer
         
         // チャート名
         private const string ChartName = "Detail";
-        private const string Chart1Name = "WhMs";
-        private const string Chart4Name = "Detail";
+        private const string WhMsChartName = "WhMs";
+        private const string DetailChartName = "Detail";
 
         public List<AdvancedQualityEnum> AdvancedQualityItems { get; set; }
 
@@ -92,7 +92,7 @@ namespace InkDensityAdjustmentTool.BusinessLayer
             PrintMode = int.Parse(parameters.GetValue("/M"));
             Comment = parameters.GetValue("/C");
 
-            CUITool.SetToolPath(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath),setting.LoadModel(),DTFilmCUIToolName));
+            CUITool.SetToolPath(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath),setting.LoadModel(),CUIToolName));
 
             string relativeCfgPath = setting.LoadModel();
             iniPath = Path.Combine(App.Current.ExeDir, relativeCfgPath);
@@ -100,7 +100,7 @@ namespace InkDensityAdjustmentTool.BusinessLayer
             cfgPath = Path.Combine(App.Current.ExeDir, relativeCfgPath);
 
             //印刷モードの取得
-            bool isValied = readPrintMode(cfgPath);
+            bool isValid = ReadPrintMode(cfgPath);
 
             // configに独自設定あるなら、リストに追加
             // Print Mode が configにあるなら、選択済みにする
@@ -112,11 +112,11 @@ namespace InkDensityAdjustmentTool.BusinessLayer
                     Match m = Regex.Match(text, @"[0-9]{6,}", RegexOptions.IgnoreCase);
                     if (m.Success)
                     {
-                        int modeInInifle = int.Parse(m.Value);
+                        int modeInIniFile = int.Parse(m.Value);
 
-                        if (PrintMode == modeInInifle)
+                        if (PrintMode == modeInIniFile)
                         {
-                            isValied = true;
+                            isValid = true;
                             var targetMode = Modes.Single(p => p.Mode == PrintMode);
                             AdvancedQualityItems = targetMode.AdvancedQualities;
                             break;
@@ -126,7 +126,7 @@ namespace InkDensityAdjustmentTool.BusinessLayer
             }
         }
 
-        private bool readPrintMode(string cfgpath)
+        private bool ReadPrintMode(string cfgpath)
         {
             if (cfgpath != null && File.Exists(cfgpath))
             {
@@ -134,29 +134,29 @@ namespace InkDensityAdjustmentTool.BusinessLayer
 
                 using (StreamReader sr = new StreamReader(cfgpath, System.Text.Encoding.Default))
                 {
-                    List<string> medieTypeList = new List<string>();
+                    List<string> mediaTypeList = new List<string>();
                     List<string> usedInk = new List<string>();
                     string inkString = null;
                     string text = "";
                     while ((text = sr.ReadLine()) != null)
                     {
                         string line = text.Trim();
-                        if (Regex.Match(line, pattern2, RegexOptions.IgnoreCase).Success)
+                        if (Regex.Match(line, patternPrintModeLine, RegexOptions.IgnoreCase).Success)
                         {
                             try
                             {
-                                string[] _split = line.Split(',');
-                                string resolution = _split[1];
-                                string npass = _split[2];
+                                string[] columns = line.Split(',');
+                                string resolution = columns[1];
+                                string npass = columns[2];
                                 string suffix = "";
-                                if (!string.IsNullOrEmpty(_split[3]))
+                                if (!string.IsNullOrEmpty(columns[3]))
                                 {
-                                    suffix = _split[3];
+                                    suffix = columns[3];
                                 }
                                 string titleSuffix = "";
-                                if (!string.IsNullOrEmpty(_split[4]))
+                                if (!string.IsNullOrEmpty(columns[4]))
                                 {
-                                    titleSuffix = _split[4];
+                                    titleSuffix = columns[4];
                                 }
 
                                 string displayString = resolution + " - " + npass;
@@ -169,91 +169,91 @@ namespace InkDensityAdjustmentTool.BusinessLayer
                                     displayString += " " + titleSuffix;
                                 }
 
-                                if (string.IsNullOrEmpty(_split[4]))
+                                if (string.IsNullOrEmpty(columns[4]))
                                 {
                                     inkString = InkSetColor;
                                 }
-                                else if (_split[4].Contains("Wh"))
+                                else if (columns[4].Contains("Wh"))
                                 {
                                     inkString = InkSetColorWh;
                                 }
-                                else if (_split[4].Contains("Ms"))
+                                else if (columns[4].Contains("Ms"))
                                 {
                                     inkString = InkSetColorMs;
                                 }
-                                else if (_split[4] == Suffix_CMYK)
+                                else if (columns[4] == Suffix_CMYK)
                                 {
                                     inkString = InkSetCMYK;
                                 }
-                                else if (_split[4] == Suffix_CMYKFyFp)
+                                else if (columns[4] == Suffix_CMYKFyFp)
                                 {
                                     inkString = InkSetCMYKFyFp;
                                 }
-                                else if (_split[4] == Suffix_CKFyFp)
+                                else if (columns[4] == Suffix_CKFyFp)
                                 {
                                     inkString = InkSetCKFyFp;
                                 }
-                                else if (_split[4] == Suffix_CMKFy)
+                                else if (columns[4] == Suffix_CMKFy)
                                 {
                                     inkString = InkSetCMKFy;
                                 }
-                                else if (_split[4] == Suffix_FluorescentLutFyFp)
+                                else if (columns[4] == Suffix_FluorescentLutFyFp)
                                 {
                                     inkString = InkSetFluorescentLutFyFp;
                                 }
-                                else if (_split[4] == Suffix_CMYKLcLm)
+                                else if (columns[4] == Suffix_CMYKLcLm)
                                 {
                                     inkString = InkSetCMYKLcLm;
                                 }
                                 else
                                 {
-                                    Console.WriteLine("不適切なInkの色が入力されました。" + _split[4]);
+                                    Console.WriteLine("不適切なInkの色が入力されました。" + columns[4]);
                                     return false;
                                 }
 
                                 // 有効なチャートの情報を保持する
                                 var validCharts = new HashSet<string>();
-                                if(_split[14] != "-1")
+                                if(columns[14] != "-1")
                                 {
-                                    validCharts.Add(Chart1Name);
+                                    validCharts.Add(WhMsChartName);
                                 }
-                                if (_split[19] != "-1")
+                                if (columns[19] != "-1")
                                 {
                                     validCharts.Add("Rough");
                                 }
-                                if (_split[24] != "-1")
+                                if (columns[24] != "-1")
                                 {
                                     validCharts.Add("RoughS");
                                 }
-                                if (_split[29] != "-1")
+                                if (columns[29] != "-1")
                                 {
-                                    validCharts.Add(Chart4Name);
+                                    validCharts.Add(DetailChartName);
                                 }
-                                if (_split[34] != "-1")
+                                if (columns[34] != "-1")
                                 {
                                     validCharts.Add("TextLine");
                                 }
 
                                 // 新アドバンスモード対応したモデルの場合以下の数値が取得できる
                                 int defaultRlIdf = -1;
-                                if( _split.Length > 39 && _split[39] != "-1")
+                                if( columns.Length > 39 && columns[39] != "-1")
                                 {
-                                    defaultRlIdf = int.Parse(_split[39]);
+                                    defaultRlIdf = int.Parse(columns[39]);
                                 }
 
                                 Modes.Add(new PrintMode
                                 {
                                     DisplayString = displayString,
-                                    Mode = int.Parse(_split[5]),        //第6項目が印刷モード番号です
-                                    MedieType = _split[0],              //第1項目が紙種名です
-                                    NPass = _split[2],                  //第3項目が重ね数です
-                                    Resolution = _split[1],             //第2項目が解像度です
+                                    Mode = int.Parse(columns[5]),        //第6項目が印刷モード番号です
+                                    MediaType = columns[0],              //第1項目が紙種名です
+                                    NPass = columns[2],                  //第3項目が重ね数です
+                                    Resolution = columns[1],             //第2項目が解像度です
                                     UsedInk = inkString,
-                                    IDFValueRecommend = int.Parse(_split[13]),  //第14項目が推奨IDF値です
-                                    Layer = int.Parse(_split[9]),       //第10項目がLayerです
+                                    IDFValueRecommend = int.Parse(columns[13]),  //第14項目が推奨IDF値です
+                                    Layer = int.Parse(columns[9]),       //第10項目がLayerです
                                     ValidCharts = validCharts,
                                     DefaultRlIdf = defaultRlIdf,
-                                    AdvancedQualities = _split != null && _split.Length > 40 && _split[40] != "-1" ? _split[40].Split(';').Select(p =>
+                                    AdvancedQualities = columns != null && columns.Length > 40 && columns[40] != "-1" ? columns[40].Split(';').Select(p =>
                                                                                       {
                                                                                           AdvancedQualityEnum result;
                                                                                           if (!Enum.TryParse(p, out result))
@@ -268,7 +268,7 @@ namespace InkDensityAdjustmentTool.BusinessLayer
                                 if (!usedInk.Contains(inkString)) { 
                                     usedInk.Add(inkString);
                                 }
-                                medieTypeList.Add(_split[0]);
+                                mediaTypeList.Add(columns[0]);
                             }
                             catch (Exception ex)
                             {
@@ -276,7 +276,7 @@ namespace InkDensityAdjustmentTool.BusinessLayer
                             }
                         }
                     }
-                    MediaType = new ObservableCollection<string>(medieTypeList.Distinct().ToList());
+                    MediaType = new ObservableCollection<string>(mediaTypeList.Distinct().ToList());
                 }
                 return true;
             }
@@ -322,12 +322,12 @@ namespace InkDensityAdjustmentTool.BusinessLayer
 
         public async Task<int> PrintWhiteTopChartAsync(int mediaWidth, int patches, int minValue, int maxValue)
         {
-            var mediaType = Setting.LoadModel();
-            var filename = string.Format("{0}_{2}_m{1}_w{3}_s{4}_r{5}.prn", mediaType, PrintMode, Chart1Name, mediaWidth, minValue, maxValue);
-            var prnPath = Path.Combine(Constants.CommonPrnFileDirPath, mediaType, filename);
+            var model = Setting.LoadModel();
+            var filename = string.Format("{0}_{2}_m{1}_w{3}_s{4}_r{5}.prn", model, PrintMode, WhMsChartName, mediaWidth, minValue, maxValue);
+            var prnPath = Path.Combine(Constants.CommonPrnFileDirPath, model, filename);
 
             var commandLineArgs = string.Format(@"/M {0} /N ""{1}"" /W {2} /L {3} /SHP {4} /SVP {5} /O ""{6}"" /SWL {7} /SWU {8} /R {9} /C ""{10}"" /NJL 1", 
-                                                PrintMode, Chart1Name, mediaWidth, minValue, patches, 1, prnPath, minValue, 
+                                                PrintMode, WhMsChartName, mediaWidth, minValue, patches, 1, prnPath, minValue, 
                                                 maxValue, maxValue, Comment);
             try
             {
@@ -363,9 +363,9 @@ namespace InkDensityAdjustmentTool.BusinessLayer
 
         public async Task<int> PrintColorWhBaseChartAsync(int mediaWidth, int verticalPatches, int horizontalPatches, int minColor, int maxColor, int? minWhBase, int? maxWhBase)
         {
-            var mediaType = Setting.LoadModel();
-            var filename = string.Format("{0}_{2}_m{1}_w{3}_s{4}_r{5}.prn", mediaType, PrintMode, ChartName, mediaWidth, minColor, maxColor);
-            var prnPath = Path.Combine(Constants.CommonPrnFileDirPath, mediaType, filename);
+            var model = Setting.LoadModel();
+            var filename = string.Format("{0}_{2}_m{1}_w{3}_s{4}_r{5}.prn", model, PrintMode, ChartName, mediaWidth, minColor, maxColor);
+            var prnPath = Path.Combine(Constants.CommonPrnFileDirPath, model, filename);
 
             var commandLineArgs = string.Empty;
             if (minWhBase.HasValue && maxWhBase.HasValue)
@@ -413,12 +413,12 @@ namespace InkDensityAdjustmentTool.BusinessLayer
 
         public async Task<int> PrintWhiteMetallicSilverChartAsync(int mediaWidth, int interval, int minValue, int maxValue)
         {
-            var mediaType = Setting.LoadModel();
-            var filename = string.Format("{0}_{2}_m{1}_w{3}_s{4}_r{5}.prn", mediaType, PrintMode, Chart1Name, mediaWidth, minValue, maxValue);
-            var prnPath = Path.Combine(Constants.CommonPrnFileDirPath, mediaType, filename);
+            var model = Setting.LoadModel();
+            var filename = string.Format("{0}_{2}_m{1}_w{3}_s{4}_r{5}.prn", model, PrintMode, WhMsChartName, mediaWidth, minValue, maxValue);
+            var prnPath = Path.Combine(Constants.CommonPrnFileDirPath, model, filename);
 
             var commandLineArgs = string.Format(@"/M {0} /N ""{1}"" /W {2} /L {3} /I {4} /O ""{5}"" /R {6} /C ""{7}"" /NJL 1", 
-                                                PrintMode, Chart1Name, mediaWidth, minValue, interval,
+                                                PrintMode, WhMsChartName, mediaWidth, minValue, interval,
                                                 prnPath, maxValue, Comment);
 
             try
@@ -454,9 +454,9 @@ namespace InkDensityAdjustmentTool.BusinessLayer
 
         public async Task<int> PrintColorChartAsync(int mediaWidth, int interval, int minValue, int maxValue, int? baseWh, AdvancedQualityEnum AdvancedQuality, CRSpeedEnum CRSpeed)
         {
-            var mediaType = Setting.LoadModel();
-            var filename = string.Format("{0}_{2}_m{1}_w{3}_s{4}_r{5}.prn", mediaType, PrintMode, ChartName, mediaWidth, minValue, maxValue);
-            var prnPath = Path.Combine(Constants.CommonPrnFileDirPath, mediaType, filename);
+            var model = Setting.LoadModel();
+            var filename = string.Format("{0}_{2}_m{1}_w{3}_s{4}_r{5}.prn", model, PrintMode, ChartName, mediaWidth, minValue, maxValue);
+            var prnPath = Path.Combine(Constants.CommonPrnFileDirPath, model, filename);
             string commandLineArgs;
             int aq = (int)AdvancedQuality;
             int cs = (int)CRSpeed;
@@ -534,7 +534,7 @@ namespace InkDensityAdjustmentTool.BusinessLayer
     {
         public string DisplayString { get; set; }
         public int Mode { get; set; }
-        public string MedieType { get; set; }
+        public string MediaType { get; set; }
         public string Resolution { get; set; }
         public string NPass { get; set; }
         public string UsedInk { get; set; }
