@@ -19,14 +19,9 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
 
         public DTFilmWizardConfiguration Configuration { get; set; }   // default: single layer color
 
-        private struct wv  // work variables
+        static private int? GetProperty(string key, ICommandLineParameters commandLine)
         {
-            public ICommandLineParameters commandLine;
-        }
-
-        static private int? GetProperty(string key, ref wv wv)
-        {
-            var propStr = wv.commandLine.GetValue(key);
+            var propStr = commandLine.GetValue(key);
             if (string.IsNullOrEmpty(propStr))
             {
                 return null;
@@ -37,18 +32,15 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
 
         public DTFilmWizardData(IPrintJob job, ICommandLineParameters commandLine)
         {
-            var wv = new wv();
-            wv.commandLine = commandLine;
-
             this.Job = job;
 
             // DT-Film向けコマンドライン引数群
-            this.CurrentColor = GetProperty("/CurrentIDF", ref wv);
-            this.CurrentWhBase = GetProperty("/CurrentBaseWh", ref wv);
-            this.CurrentWhiteTop = GetProperty("/CurrentSurfaceWh", ref wv);
+            this.CurrentColor = GetProperty("/CurrentIDF", commandLine);
+            this.CurrentWhBase = GetProperty("/CurrentBaseWh", commandLine);
+            this.CurrentWhiteTop = GetProperty("/CurrentSurfaceWh", commandLine);
 
             // プリンタ名
-            this.PrinterName = wv.commandLine.GetValue("/PN");
+            this.PrinterName = commandLine.GetValue("/PN");
         }
     }
 }

@@ -129,7 +129,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
         private void Register()
         {
             var content = new WriteBackContent { DecidedIdf = this.DecidedColor };
-            content.DecidedBaseWh = this.IsTwoLayer ? (int?)this.DecidedBaseWh : null;
+            content.DecidedBaseWh = this.IsTwoLayer ? this.DecidedBaseWh : null;
             WriteBackServiceAgent.WriteBack(content);
 
             this.DoMessageBoxRequest(

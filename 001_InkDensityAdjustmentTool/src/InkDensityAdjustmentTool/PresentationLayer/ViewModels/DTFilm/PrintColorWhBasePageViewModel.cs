@@ -67,7 +67,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
                     }
                     
                     // 依存プロパティを再計算
-                    UpdateDependchartParameterInterval();
+                    UpdateDependChartParameterInterval();
                 }
             }
         }
@@ -98,7 +98,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
                 if (SetProperty(ref maxColor, validatedMax))
                 {
                     // 依存プロパティを再計算
-                    UpdateDependchartParameterInterval();
+                    UpdateDependChartParameterInterval();
                 }
             }
         }
@@ -128,7 +128,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
                     }
                     
                     // 依存プロパティを再計算
-                    UpdateDependchartParameterInterval();
+                    UpdateDependChartParameterInterval();
                 }
             }
         }
@@ -159,7 +159,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
                 if (SetProperty(ref maxBaseWh, validatedMax))
                 {
                     // 依存プロパティを再計算
-                    UpdateDependchartParameterInterval();
+                    UpdateDependChartParameterInterval();
                 }
                 
             }
@@ -211,7 +211,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
             set
             {
                 SetProperty(ref horizontalPatches, value);
-                UpdateDependchartParameterInterval();
+                UpdateDependChartParameterInterval();
             }
         }
 
@@ -229,7 +229,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
             set
             {
                 SetProperty(ref verticalPatches, value);
-                UpdateDependchartParameterInterval();
+                UpdateDependChartParameterInterval();
             }
         }
 
@@ -582,7 +582,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
                     }
                 }
                 
-                int result = await WizardData.Job.PrintColorWhBaseChartAsync(MediaWidth, VerticalPatches, HorizontalPatches, MinColor, MaxColor, IsTwoLayer? MinBaseWh: (int?)null,IsTwoLayer? MaxBaseWh: (int?)null);
+                int result = await WizardData.Job.PrintColorWhBaseChartAsync(MediaWidth, VerticalPatches, HorizontalPatches, MinColor, MaxColor, IsTwoLayer? MinBaseWh: null,IsTwoLayer? MaxBaseWh: null);
                 if (result != 0)
                 {
                     await Application.Current.Dispatcher.BeginInvoke(
@@ -643,7 +643,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
         /// <summary>
         /// Minパラメータ　および　Maxパラメータが変更されたら各印刷間隔を再計算する
         /// </summary>
-        private void UpdateDependchartParameterInterval()
+        private void UpdateDependChartParameterInterval()
         {
             // 色用のチャートパラメーター間隔を計算
             ColorChartParameterIntervalRange = CalculateIntervalRange(

@@ -67,7 +67,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
                     }
                     
                     // 依存プロパティを再計算
-                    UpdateDependchartParameterInterval();
+                    UpdateDependChartParameterInterval();
                 }
             }
         }
@@ -97,7 +97,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
                 if (SetProperty(ref maxWhiteTop, validatedMax))
                 {
                     // 依存プロパティを再計算
-                    UpdateDependchartParameterInterval();
+                    UpdateDependChartParameterInterval();
                 }
             }
         }
@@ -138,7 +138,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
             set
             { 
                 SetProperty(ref patches, value);
-                UpdateDependchartParameterInterval();
+                UpdateDependChartParameterInterval();
                 
             }
         }
@@ -435,7 +435,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
         /// <summary>
         /// 白ベタチャートの値が変更されたときに各間隔を再計算する
         /// </summary>
-        private void UpdateDependchartParameterInterval()
+        private void UpdateDependChartParameterInterval()
         {
             int baseInterval = (MaxWhiteTop - MinWhiteTop) / (Patches - 1);
             bool isDivisible = (MaxWhiteTop - MinWhiteTop) % (Patches - 1) == 0;

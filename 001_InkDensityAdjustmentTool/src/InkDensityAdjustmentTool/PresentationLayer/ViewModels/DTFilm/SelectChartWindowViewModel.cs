@@ -16,7 +16,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
     /// </summary>
     public class SelectChartWindowViewModel : BindableBase
     {
-        public event EventHandler<MessageBoxEventArgs>? MessageBoxRequest;
+        public event EventHandler<MessageBoxEventArgs> MessageBoxRequest;
 
         /// <summary>
         /// 測定チャートは白トップチャートと色ベースチャートの2種類。
@@ -79,11 +79,11 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.DTFilm
             {
                 if (!value.HasValue) return;
                 // True時：両方選択、False時：どちらも未選択
-                bool Changed = value.Value;
+                bool isChecked = value.Value;
                 // どちらかだけが選択されている場合は両方選択にする
-                if (IsWhiteTopChecked ^ IsColorWhBaseChecked) Changed = true;
-                if (IsWhiteTopChecked != Changed) IsWhiteTopChecked = Changed;
-                if (IsColorWhBaseChecked != Changed) IsColorWhBaseChecked = Changed;
+                if (IsWhiteTopChecked ^ IsColorWhBaseChecked) isChecked = true;
+                if (IsWhiteTopChecked != isChecked) IsWhiteTopChecked = isChecked;
+                if (IsColorWhBaseChecked != isChecked) IsColorWhBaseChecked = isChecked;
             }
         }
 

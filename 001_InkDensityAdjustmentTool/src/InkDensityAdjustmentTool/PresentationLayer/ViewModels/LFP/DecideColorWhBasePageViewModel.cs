@@ -144,8 +144,8 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.LFP
 
             ColorRangeCaption = string.Format("({0}-{1}(%)):", MinColor, MaxColor);
 
-            DecidedColor = wizardData.CurrentColor!.Value;
-            if(IsTwoLayer) DecidedBaseWh = wizardData.CurrentWhBase!.Value;
+            DecidedColor = wizardData.CurrentColor.Value;
+            if(IsTwoLayer) DecidedBaseWh = wizardData.CurrentWhBase.Value;
 
             CancelCommand = new DelegateCommand(Cancel);
             BackCommand = new DelegateCommand(GoBack);
@@ -169,7 +169,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.LFP
 
             if (IsTwoLayer)
             {
-                DecidedBaseWh = WizardData.Job.DecidedWhBase.HasValue ? WizardData.Job.DecidedWhBase!.Value : WizardData.CurrentWhBase!.Value;
+                DecidedBaseWh = WizardData.Job.DecidedWhBase.HasValue ? WizardData.Job.DecidedWhBase.Value : WizardData.CurrentWhBase.Value;
             }
         }
 

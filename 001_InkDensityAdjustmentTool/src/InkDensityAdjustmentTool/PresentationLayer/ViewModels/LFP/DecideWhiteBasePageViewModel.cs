@@ -109,8 +109,8 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.LFP
 
             WhiteTopRangeCaption = string.Format(":({0}-{1}(%))", MinWhiteTop, MaxWhiteTop);
 
-            if(wizardData.CurrentWhBase is not null) decidedBaseWh = wizardData.CurrentWhBase!.Value;
-            else if(wizardData.CurrentColor is not null) decidedBaseWh = wizardData.CurrentColor!.Value;
+            if(wizardData.CurrentWhBase is not null) decidedBaseWh = wizardData.CurrentWhBase.Value;
+            else if(wizardData.CurrentColor is not null) decidedBaseWh = wizardData.CurrentColor.Value;
             else throw new InvalidOperationException();
 
             CancelCommand = new DelegateCommand(Cancel);

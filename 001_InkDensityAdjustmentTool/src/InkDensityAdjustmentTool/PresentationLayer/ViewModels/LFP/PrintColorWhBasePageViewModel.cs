@@ -119,11 +119,11 @@ namespace InkDensityAdjustmentTool.PresentationLayer.ViewModels.LFP
             get { return this.decidedWhiteTop; }
             set { base.SetProperty(ref this.decidedWhiteTop, value); }
         }
-        private int? decideBaseWh = 0;
+        private int? decidedBaseWh = 0;
         public int? DecidedBaseWh
         {
-            get { return this.decideBaseWh; }
-            set { base.SetProperty(ref this.decideBaseWh, value); }
+            get { return this.decidedBaseWh; }
+            set { base.SetProperty(ref this.decidedBaseWh, value); }
         }
         private bool isPrinting;
         public bool IsPrinting

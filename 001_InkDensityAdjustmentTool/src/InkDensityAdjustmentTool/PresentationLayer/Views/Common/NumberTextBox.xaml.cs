@@ -76,20 +76,20 @@ namespace InkDensityAdjustmentTool.PresentationLayer.Views.Common
         /// <param name="e">イベント情報</param>
         private void TextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            string unused = this.Text;
+            string newText = this.Text;
             if (this.textbox.SelectionLength > 0)
             {
-                unused = unused.Replace(this.textbox.SelectedText, e.Text);
+                newText = newText.Replace(this.textbox.SelectedText, e.Text);
             }
             else
             {
-                unused = unused.Insert(this.textbox.CaretIndex, e.Text);
+                newText = newText.Insert(this.textbox.CaretIndex, e.Text);
             }
             e.Handled = !new Regex(NumberTextBox.m_regexPattern).IsMatch(e.Text) && e.Text != this.m_dot;
             if (e.Handled && this.Minimum < 0.0M)
                 e.Handled = (this.textbox.CaretIndex != 0 || !(e.Text == "-"));
             if (!e.Handled)
-                e.Handled = (unused.StartsWith("0") && unused.IndexOf(this.m_dot) != 1 && unused.Length != 1);
+                e.Handled = (newText.StartsWith("0") && newText.IndexOf(this.m_dot) != 1 && newText.Length != 1);
             if (!e.Handled)
                 e.Handled = (this.Text.Contains(this.m_dot) && e.Text == this.m_dot || this.Text.Length == 0 && e.Text == this.m_dot);
         }
