@@ -11,12 +11,12 @@ namespace IDFChartToolChecker {
 		public string v1xInifile="MakeMDFPrn.ini";
 
 		public string getValueFromIniFile(string iniDir,string pattern) {
-			string inif=Path.Combine(iniDir,inifile);
-			if(!File.Exists(inif)) {
-				inif=Path.Combine(iniDir,v1xInifile);
+			string iniPath=Path.Combine(iniDir,inifile);
+			if(!File.Exists(iniPath)) {
+				iniPath=Path.Combine(iniDir,v1xInifile);
 			}
-			if(File.Exists(inif)) {
-				using(StreamReader sr=new StreamReader(inif,Encoding.Default)) {
+			if(File.Exists(iniPath)) {
+				using(StreamReader sr=new StreamReader(iniPath,Encoding.Default)) {
 					string line="";
 					while((line=sr.ReadLine())!=null) {
 						Match m=Regex.Match(line,pattern,RegexOptions.IgnoreCase);
@@ -30,11 +30,10 @@ namespace IDFChartToolChecker {
 		}
 
 		public string getMakeIDFPrnIniDir(string exeDir) {
-			string v="MakeIDFPrn.ini";
 			if(exeDir!=null) {
 				string[] sbs_folders=Directory.GetDirectories(exeDir);
 				foreach(string sbs_folder in sbs_folders) {
-					string sbs_path=Path.Combine(sbs_folder,v);
+					string sbs_path=Path.Combine(sbs_folder,inifile);
 					if(File.Exists(sbs_path)||File.Exists(Path.Combine(sbs_folder,v1xInifile))) {
 						return sbs_folder;
 					}
@@ -43,16 +42,16 @@ namespace IDFChartToolChecker {
 			return null;
 		}
 		public static void Main() {
-			IDFChartToolChecker X=new IDFChartToolChecker();
+			IDFChartToolChecker checker=new IDFChartToolChecker();
 
-			string iniDir=X.getMakeIDFPrnIniDir(X.exeDir);// exeに近いIniを探す
+			string iniDir=checker.getMakeIDFPrnIniDir(checker.exeDir);// exeに近いIniを探す
 			if(iniDir==null) {Environment.Exit(1);}// 高速化
-			string imagePath=X.getValueFromIniFile(iniDir,X.pattern);
+			string imagePath=checker.getValueFromIniFile(iniDir,checker.pattern);
 			if(imagePath==null) {Environment.Exit(1);}
 			string path=Path.Combine(iniDir,imagePath);
-			System.Boolean pf=Directory.Exists(path);
-			if(pf) {Environment.Exit(0);}// 高速化
-			if(!pf) {Environment.Exit(1);}// 高速化
+			bool exists=Directory.Exists(path);
+			if(exists) {Environment.Exit(0);}// 高速化
+			if(!exists) {Environment.Exit(1);}// 高速化
 		}
 	}
 }
