@@ -117,8 +117,8 @@ namespace InkDensityAdjustmentTool.BusinessLayer
                         if (PrintMode == modeInIniFile)
                         {
                             isValid = true;
-                            var targetMode = Modes.Single(p => p.Mode == PrintMode);
-                            AdvancedQualityItems = targetMode.AdvancedQualities;
+                            var targetMode = Modes.FirstOrDefault(p => p.Mode == PrintMode);
+                            AdvancedQualityItems = targetMode?.AdvancedQualities;
                             break;
                         }
                     }
@@ -208,7 +208,7 @@ namespace InkDensityAdjustmentTool.BusinessLayer
                                 else
                                 {
                                     Console.WriteLine("不適切なInkの色が入力されました。" + columns[4]);
-                                    return false;
+                                    continue;
                                 }
 
                                 // 有効なチャートの情報を保持する

@@ -15,7 +15,7 @@ namespace InkDensityAdjustmentTool.DataLayer
 
         public async Task<int> RunAsync(params string[] commandLineArgs)
         {
-            var process = new Process();
+            using var process = new Process();
             process.StartInfo.FileName = this.ToolPath;
             process.StartInfo.Arguments = string.Join(" ", commandLineArgs);
             process.StartInfo.CreateNoWindow = true;

@@ -79,7 +79,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.Views.Common
             string newText = this.Text;
             if (this.textbox.SelectionLength > 0)
             {
-                newText = newText.Replace(this.textbox.SelectedText, e.Text);
+                newText = newText.Remove(this.textbox.SelectionStart, this.textbox.SelectionLength).Insert(this.textbox.SelectionStart, e.Text);
             }
             else
             {
@@ -91,7 +91,7 @@ namespace InkDensityAdjustmentTool.PresentationLayer.Views.Common
             if (!e.Handled)
                 e.Handled = (newText.StartsWith("0") && newText.IndexOf(this.m_dot) != 1 && newText.Length != 1);
             if (!e.Handled)
-                e.Handled = (this.Text.Contains(this.m_dot) && e.Text == this.m_dot || this.Text.Length == 0 && e.Text == this.m_dot);
+                e.Handled = (newText.IndexOf(this.m_dot) != newText.LastIndexOf(this.m_dot) && e.Text == this.m_dot || this.Text.Length == 0 && e.Text == this.m_dot);
         }
 
         /// <summary>
